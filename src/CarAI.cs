@@ -141,9 +141,8 @@ public class CarAI : MonoBehaviour
 		{
 			wayPointsIncrement ++;
 		}
-		// Wrapping at Length minus 1 keeps the index inside the array, so the last entry is never
-		// steered to.
-		if(wayPointsIncrement >= wayPoints.Length - 1)
+		// Wrapping at Length keeps the index inside the array and lets the car reach every waypoint.
+		if(wayPointsIncrement >= wayPoints.Length)
 		{
 			wayPointsIncrement = 0;	
 		}
@@ -263,10 +262,12 @@ public class CarAI : MonoBehaviour
 		position = transform.position;
 		position += transform.forward * frontSensorStartPoint;
 		
-		// When the left and right hits cancel out, the centre ray's last setup is reused and the
-		// hit surface's normal x picks a side to break the tie.
+		// When the left and right hits cancel out, the centre ray is cast again from the centre
+		// point and the hit surface's normal x picks a side to break the tie.
 		if(avoidSensitivity == 0)
 		{
+			MiddleSensorRay.origin = position;
+			MiddleSensorRay.direction = transform.forward;
 			if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength))
 			{
 				if(hit.transform.tag != "Scene")
