@@ -78,11 +78,12 @@ namespace UnityEngine
 			frame++;
 			time += deltaTime;
 			Time.deltaTime = deltaTime;
-			for (MonoBehaviour m; (m = Scripts(false).FirstOrDefault(s => !s.awoken)) != null; )
-			{
-				m.awoken = true;
-				Call(m, "Awake");
-			}
+			foreach (var m in Scripts(false).Where(s => !s.awoken))
+				if (m.gameObject.live)
+				{
+					m.awoken = true;
+					Call(m, "Awake");
+				}
 			foreach (var m in Scripts(true).Where(s => !s.started))
 			{
 				m.started = true;
