@@ -24,6 +24,7 @@ public static class Scenes
 		menu.Quitpanel = Add<TweenScale>("QuitPanel", ui);
 		menu.SettingPanels = Add<TweenScale>("SettingsPanel", ui);
 		menu.SoundSprite = Sprite("SOUND", ui);
+		Obj("Music").AddComponent<AudioSource>();
 		menu.Xmin = -20; menu.Xmax = 20; menu.Ymin = 2; menu.Ymax = 12; menu.Zmin = -40; menu.Zmax = -20;
 		var loading = Obj("Loading").AddComponent<LoadingScript>();
 		loading.ModesMenu = menu.ModesMenu;

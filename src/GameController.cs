@@ -400,7 +400,12 @@ public class MainMenuManger : MonoBehaviour
 	}
 	void Start () 
 	{
+		// The sources of a newly loaded menu take the shared sound state.
 		source = FindObjectsOfType<AudioSource>();
+		for(int a = 0; a < source.Length; a++)
+		{
+			source[a].mute = i == 1;
+		}
 	}
 	void Update () 
 	{

@@ -142,6 +142,7 @@ public class RuleTests
 		Application.LoadLevel(0);
 		Program.Run(0.1f);
 		Assert.Equal("sound off", Play.Get<MainMenuManger>().SoundSprite.spriteName);
+		Assert.True(GameObject.Find("Music").GetComponent<AudioSource>().mute);
 		Program.Press("Sound");
 		Assert.Equal("SOUND", Play.Get<MainMenuManger>().SoundSprite.spriteName);
 	}
