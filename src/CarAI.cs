@@ -263,7 +263,7 @@ public class CarAI : MonoBehaviour
 		position += transform.forward * frontSensorStartPoint;
 		
 		// When the left and right hits cancel out, the centre ray is cast again from the centre
-		// point and the hit surface's normal x picks a side to break the tie.
+		// point and the hit surface's normal x, seen from the car, picks a side to break the tie.
 		if(avoidSensitivity == 0)
 		{
 			MiddleSensorRay.origin = position;
@@ -272,7 +272,7 @@ public class CarAI : MonoBehaviour
 			{
 				if(hit.transform.tag != "Scene")
 				{
-					if(hit.normal.x < 0)
+					if(transform.InverseTransformDirection(hit.normal).x < 0)
 					{
 						avoidSensitivity = -1f;
 					}

@@ -224,6 +224,7 @@ namespace UnityEngine
 		public Transform GetChild(int index) => children[index];
 		public void Rotate(Vector3 eulerAngles) => rotation = rotation * Quaternion.Euler(eulerAngles);
 		public Vector3 InverseTransformPoint(Vector3 point) => rotation.inverse * (point - position);
+		public Vector3 InverseTransformDirection(Vector3 direction) => rotation.inverse * direction;
 
 		public Transform parent
 		{
