@@ -68,8 +68,7 @@ public class FacebookHolder : MonoBehaviour
 	// Share Link and picture
 	public void Share()
 	{
-		FacebookDelegate callback = LogCallback;
-		FB.Feed(string.Empty,"https://play.google.com/store/apps/details?id=com.example.helistrike&hl=en","Play it","Check Out Guys!!!", string.Empty, "http://share.example/helistrike", string.Empty,string.Empty, string.Empty, string.Empty, null ,callback);
+		FB.Feed(string.Empty,"https://play.google.com/store/apps/details?id=com.example.helistrike&hl=en","Play it","Check Out Guys!!!", string.Empty, "http://share.example/helistrike", string.Empty,string.Empty, string.Empty, string.Empty, null ,LogCallback);
 	}
 
 	//Activate menu once sharing is done

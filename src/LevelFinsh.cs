@@ -35,7 +35,7 @@ public class LevelFinsh : MonoBehaviour {
         cameraSwitch = GameObject.Find("CameraSwitchButton").GetComponent<UISprite> ();
 
         // Player is the grandparent of the object tagged "Player".
-        Player = GameObject.FindGameObjectWithTag("Player").transform.parent.transform.parent.gameObject;
+        Player = GameObject.FindGameObjectWithTag("Player").transform.parent.parent.gameObject;
 
 	}
 	
