@@ -31,7 +31,7 @@ public class CarAI : MonoBehaviour
 	public float avoidSpeed = 10f;
 	public float timerForMaxTorque = 2f;
 
-	private Ray MiddleSensorRay;
+	private Ray sensorRay;
 	public GameObject path;
 	public float waitToReverse = 3f;
 	private float reverseForSeconds  = 2f;
@@ -40,7 +40,7 @@ public class CarAI : MonoBehaviour
 	private float respawnTimervalue = 10f;
 	private bool respawnNow;
 
-	private int flag;
+	private int obstacleCount;
 
 	private void Awake() 
 	{
@@ -56,9 +56,9 @@ public class CarAI : MonoBehaviour
 	
 	private void FixedUpdate() 
 	{
-		// Sensors runs after Steer and resets flag, so a nonzero flag here reflects the previous
-		// physics step's hits and suppresses waypoint steering for this step.
-		if(flag == 0)
+		// Sensors runs after Steer and resets obstacleCount, so a nonzero count here reflects the
+		// previous physics step's hits and suppresses waypoint steering for this step.
+		if(obstacleCount == 0)
 		{
 			Steer ();
 		}
@@ -154,9 +154,9 @@ public class CarAI : MonoBehaviour
 
 	private void Sensors()
 	{
-		// flag counts the sensors that hit something not tagged "Scene"; only those count as
-		// obstacles.
-		flag = 0;
+		// obstacleCount counts the sensors that hit something not tagged "Scene"; only those count
+		// as obstacles.
+		obstacleCount = 0;
 
 		float avoidSensitivity = 0f;
 		Vector3 rightAngle = Quaternion.AngleAxis(SensorAngle,transform.up) * transform.forward;
@@ -164,17 +164,17 @@ public class CarAI : MonoBehaviour
 
 		Vector3 position = transform.position;
 		position += transform.forward * frontSensorStartPoint;
-		MiddleSensorRay.origin = position;
-		MiddleSensorRay.direction = transform.forward;
+		sensorRay.origin = position;
+		sensorRay.direction = transform.forward;
 		RaycastHit hit;
 
 		// The centre ray brakes only while moving forward; any miss or reversing clears the brakes
 		// this step.
-		if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength) && !reversing)
+		if(Physics.Raycast(sensorRay, out hit, sensorLength) && !reversing)
 		{
 			if(hit.transform.tag != "Scene")
 			{
-				flag ++;
+				obstacleCount ++;
 				rearLeft.brakeTorque = maxBrakes;
 				rearRight.brakeTorque =  maxBrakes;	
 			}
@@ -187,13 +187,13 @@ public class CarAI : MonoBehaviour
 		}
 
 		position += transform.right * sideDistance;
-		MiddleSensorRay.origin = position;
-		MiddleSensorRay.direction = transform.forward;
-		if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength))
+		sensorRay.origin = position;
+		sensorRay.direction = transform.forward;
+		if(Physics.Raycast(sensorRay, out hit, sensorLength))
 		{
 			if(hit.transform.tag != "Scene")
 			{
-				flag ++;
+				obstacleCount ++;
 				// A hit on the right steers left (negative) and a hit on the left steers right;
 				// straight rays weigh 1, angled and side rays 0.5.
 				avoidSensitivity-=1f;
@@ -202,12 +202,12 @@ public class CarAI : MonoBehaviour
 
 		else
 		{
-			MiddleSensorRay.direction = rightAngle;
-			if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength))
+			sensorRay.direction = rightAngle;
+			if(Physics.Raycast(sensorRay, out hit, sensorLength))
 			{
 				if(hit.transform.tag != "Scene")
 				{
-					flag ++;
+					obstacleCount ++;
 					avoidSensitivity-=0.5f;
 				}
 			}
@@ -215,27 +215,27 @@ public class CarAI : MonoBehaviour
 		
 		position = transform.position;
 		position += transform.forward * frontSensorStartPoint;
-		MiddleSensorRay.origin = position;
+		sensorRay.origin = position;
 		position -= transform.right * sideDistance;
-		MiddleSensorRay.origin = position;
-		MiddleSensorRay.direction = transform.forward;
-		if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength))
+		sensorRay.origin = position;
+		sensorRay.direction = transform.forward;
+		if(Physics.Raycast(sensorRay, out hit, sensorLength))
 		{
 			if(hit.transform.tag != "Scene")
 			{
-				flag ++;
+				obstacleCount ++;
 				avoidSensitivity++;
 			}
 		}
 		
 		else
 		{
-			MiddleSensorRay.direction = leftAngle;
-			if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength))
+			sensorRay.direction = leftAngle;
+			if(Physics.Raycast(sensorRay, out hit, sensorLength))
 			{
 				if(hit.transform.tag != "Scene")
 				{
-					flag ++;
+					obstacleCount ++;
 					avoidSensitivity+=0.5f;
 				}
 			}
@@ -245,7 +245,7 @@ public class CarAI : MonoBehaviour
 		{
 			if(hit.transform.tag!= "Scene")
 			{
-				flag ++;
+				obstacleCount ++;
 				avoidSensitivity -= 0.5f;
 			}
 		}
@@ -254,7 +254,7 @@ public class CarAI : MonoBehaviour
 		{
 			if(hit.transform.tag!= "Scene")
 			{
-				flag ++;
+				obstacleCount ++;
 				avoidSensitivity += 0.5f;
 			}
 		}
@@ -266,9 +266,9 @@ public class CarAI : MonoBehaviour
 		// point and the hit surface's normal x, seen from the car, picks a side to break the tie.
 		if(avoidSensitivity == 0)
 		{
-			MiddleSensorRay.origin = position;
-			MiddleSensorRay.direction = transform.forward;
-			if(Physics.Raycast(MiddleSensorRay, out hit, sensorLength))
+			sensorRay.origin = position;
+			sensorRay.direction = transform.forward;
+			if(Physics.Raycast(sensorRay, out hit, sensorLength))
 			{
 				if(hit.transform.tag != "Scene")
 				{
@@ -317,7 +317,7 @@ public class CarAI : MonoBehaviour
 			}
 		}
 
-		if(flag != 0)
+		if(obstacleCount != 0)
 		{
 			AvoidSteer(avoidSensitivity);
 
@@ -328,10 +328,10 @@ public class CarAI : MonoBehaviour
 	/// Steering angle is avoidSpeed times the summed weights, so two full hits on one side give
 	/// twice the angle of one.
 	/// </summary>
-	private void AvoidSteer(float sensetivity)
+	private void AvoidSteer(float sensitivity)
 	{
-		frontLeft.steerAngle = avoidSpeed * sensetivity;
-		frontRight.steerAngle = avoidSpeed * sensetivity;
+		frontLeft.steerAngle = avoidSpeed * sensitivity;
+		frontRight.steerAngle = avoidSpeed * sensitivity;
 	}
 
 
