@@ -49,7 +49,7 @@ public class ChallenegeManager : MonoBehaviour {
         // scene when Start runs.
         GameOverPanel = GameObject.Find("LevelUnScuessfullPanel").GetComponent<TweenScale>(); 
        
-        Introductoion();
+        Introduction();
 	}
 	
    
@@ -145,7 +145,7 @@ public class ChallenegeManager : MonoBehaviour {
 		
 	}
 
-    public void Introductoion()
+    public void Introduction()
     {
       
         // GameTimer becomes 100 only when the static ChallengeTimer is zero. Otherwise the

@@ -233,12 +233,12 @@ public class LoadingScript : MonoBehaviour
 	public TweenScale ModesMenu;
 	public TweenAlpha transitionSprite;
 	public TweenScale LevelsMenu;
-	int number;
+	int levelIndex;
 
 
 	void Awake()
 	{
-		number = 0;
+		levelIndex = 0;
 		transitionSprite.GetComponent<UISprite> ().alpha = 0;
 		Progressbar.SetActive (false);
 	}
@@ -273,9 +273,9 @@ public class LoadingScript : MonoBehaviour
 			async.allowSceneActivation = true;
 		}
 	}
-	IEnumerator AITraffic()
+	IEnumerator LoadLevel()
 	{
-		async = Application.LoadLevelAsync (number);
+		async = Application.LoadLevelAsync (levelIndex);
 		async.allowSceneActivation = false;
 		yield return async;
 	}
@@ -289,7 +289,7 @@ public class LoadingScript : MonoBehaviour
 	{	
 		yield return new WaitForSeconds (2f);
 		Progressbar.SetActive (true);
-		StartCoroutine (AITraffic ());
+		StartCoroutine (LoadLevel ());
 	}
 
 
@@ -298,7 +298,7 @@ public class LoadingScript : MonoBehaviour
 	/// </summary>
 	public void AITrafficeMode()
 	{
-		number = 1;
+		levelIndex = 1;
 		transitionSprite.PlayForward ();
 		ModesMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -306,7 +306,7 @@ public class LoadingScript : MonoBehaviour
 
 	public void One()
 	{
-		number = 3;
+		levelIndex = 3;
 		transitionSprite.PlayForward ();
 		LevelsMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -315,7 +315,7 @@ public class LoadingScript : MonoBehaviour
 
 	public void Two()
 	{
-		number = 4;
+		levelIndex = 4;
 		transitionSprite.PlayForward ();
 		LevelsMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -324,7 +324,7 @@ public class LoadingScript : MonoBehaviour
 
 	public void Three()
 	{
-		number = 5;
+		levelIndex = 5;
 		transitionSprite.PlayForward ();
 		LevelsMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -333,7 +333,7 @@ public class LoadingScript : MonoBehaviour
 
 	public void Four()
 	{
-		number = 6;
+		levelIndex = 6;
 		transitionSprite.PlayForward ();
 		LevelsMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -342,7 +342,7 @@ public class LoadingScript : MonoBehaviour
 
 	public void Five()
 	{
-		number = 7;
+		levelIndex = 7;
 		transitionSprite.PlayForward ();
 		LevelsMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -351,7 +351,7 @@ public class LoadingScript : MonoBehaviour
 
 	public void FreeRoam()
 	{
-		number = 2;
+		levelIndex = 2;
 		transitionSprite.PlayForward ();
 		ModesMenu.PlayReverse ();
 		StartCoroutine (wait ());
@@ -393,7 +393,7 @@ public class MainMenuManger : MonoBehaviour
 	/// <summary>
 	/// Static sound state shared across menu instances and scene reloads: 0 sound on, 1 muted.
 	/// </summary>
-	public static int i = 0;
+	public static int soundState = 0;
 	void Awake()
 	{
 		Camera.main.transform.position = new Vector3(Random.Range(Xmin, Xmax),Random.Range(Ymin, Ymax),Random.Range(Zmin, Zmax));
@@ -404,16 +404,16 @@ public class MainMenuManger : MonoBehaviour
 		source = FindObjectsOfType<AudioSource>();
 		for(int a = 0; a < source.Length; a++)
 		{
-			source[a].mute = i == 1;
+			source[a].mute = soundState == 1;
 		}
 	}
 	void Update () 
 	{
-		if(i == 1)
+		if(soundState == 1)
 		{
 			SoundSprite.spriteName = "sound off";
 		}
-		else if(i == 0)
+		else if(soundState == 0)
 		{
 			SoundSprite.spriteName = "SOUND";
 		}
@@ -475,21 +475,21 @@ public class MainMenuManger : MonoBehaviour
 	{
 		// Sources are fetched again here so ones created after Start are also muted or unmuted.
 		source = FindObjectsOfType<AudioSource>();
-		if(i == 0)
+		if(soundState == 0)
 		{
 			for(int a = 0; a < source.Length; a++)
 			{
 				source[a].mute = true;
 			}
-			i = 1;
+			soundState = 1;
 		}
-		else if(i == 1)
+		else if(soundState == 1)
 		{
 			for(int a = 0; a < source.Length; a++)
 			{
 				source[a].mute = false;
 			}
-			i = 0;
+			soundState = 0;
 		}
 	
 	}

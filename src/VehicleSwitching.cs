@@ -6,7 +6,7 @@ public class VehicleSwitching : MonoBehaviour {
 	public Transform[] Vehicles;
 	public UILabel				gearLabel;
 	public GameObject			needle;
-	int i;
+	int vehicleIndex;
 	float value;
 	int CurrentView;
 
@@ -26,27 +26,27 @@ public class VehicleSwitching : MonoBehaviour {
 
 		if(Application.loadedLevel==1 || Application.loadedLevel==0){
 			// Below -2 only this check matches, so the label stays R for reverse.
-			if(Vehicles[i].GetComponent<CarAI>().currentSpeed<-2f){
+			if(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed<-2f){
 				gearLabel.text = "R";
 			}
-			if(Vehicles[i].GetComponent<CarAI>().currentSpeed>=-2f && Vehicles[i].GetComponent<CarAI>().currentSpeed<=2f){
+			if(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed>=-2f && Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed<=2f){
 				gearLabel.text = "0";
 			}
-			else if(Vehicles[i].GetComponent<CarAI>().currentSpeed>2f && Vehicles[i].GetComponent<CarAI>().currentSpeed<=30f){
+			else if(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed>2f && Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed<=30f){
 				gearLabel.text = "1";
 			}
-			else if(Vehicles[i].GetComponent<CarAI>().currentSpeed>30f && Vehicles[i].GetComponent<CarAI>().currentSpeed<=60f){
+			else if(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed>30f && Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed<=60f){
 				gearLabel.text = "2";
 			}
-			else if(Vehicles[i].GetComponent<CarAI>().currentSpeed>60f && Vehicles[i].GetComponent<CarAI>().currentSpeed<=90f){
+			else if(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed>60f && Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed<=90f){
 				gearLabel.text = "3";
 			}
-			else if(Vehicles[i].GetComponent<CarAI>().currentSpeed>90f){
+			else if(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed>90f){
 				gearLabel.text = "4";
 			}
-			value = 0.00791666666666666666666666666667f * Mathf.Abs(Vehicles[i].GetComponent<CarAI>().currentSpeed);
+			value = 0.00791666666666666666666666666667f * Mathf.Abs(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed);
 			// The needle turns 2 degrees per speed unit either way, so speed 60 or -60 gives -120.
-			needle.transform.localEulerAngles = new Vector3(0f,0f, Mathf.Abs(Vehicles[i].GetComponent<CarAI>().currentSpeed)*-2f);
+			needle.transform.localEulerAngles = new Vector3(0f,0f, Mathf.Abs(Vehicles[vehicleIndex].GetComponent<CarAI>().currentSpeed)*-2f);
 		}
 		else{
 			// Bands are inclusive at both ends, so a boundary like 30 takes the lower gear; above
@@ -81,8 +81,8 @@ public class VehicleSwitching : MonoBehaviour {
 		// In FixedUpdate deltaTime is the fixed step, and 0.02 * 100 = 2 is clamped to 1 by Lerp,
 		// so the camera snaps to the vehicle's first child.
 		if(CurrentView ==1){
-			transform.position = Vector3.Lerp(transform.position, Vehicles[i].GetChild(0).position, Time.deltaTime * 100f);
-			transform.rotation = Quaternion.Lerp(transform.rotation, Vehicles[i].GetChild(0).rotation, Time.deltaTime * 100f);
+			transform.position = Vector3.Lerp(transform.position, Vehicles[vehicleIndex].GetChild(0).position, Time.deltaTime * 100f);
+			transform.rotation = Quaternion.Lerp(transform.rotation, Vehicles[vehicleIndex].GetChild(0).rotation, Time.deltaTime * 100f);
 		}
 
 	}
@@ -93,17 +93,17 @@ public class VehicleSwitching : MonoBehaviour {
 	public void SwitchVehicle () {
 		SendMessage("EnableThisScript");
 		CurrentView=0;
-		i++;
+		vehicleIndex++;
 		AssignVehicle();
 	}
 
 	void AssignVehicle () {
 		// Wraps back to the first vehicle after the last.
-		if(i>=Vehicles.Length){
-			i=0;
+		if(vehicleIndex>=Vehicles.Length){
+			vehicleIndex=0;
 		}
 	
-		SendMessage("changeTarget",Vehicles[i]);
+		SendMessage("changeTarget",Vehicles[vehicleIndex]);
 	}
 
 	public void CameraSwitching(){
